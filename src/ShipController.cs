@@ -96,8 +96,6 @@ public class ShipController : MonoBehaviour
                 // heading.
                 for (int i = 0; i < numMinerals; i++)
                     MineralController.instance.CreateMineral(transform.position, rigidbody.velocity.normalized);
-                for (int i = 0; i < ship2.GetNumMinerals();i++ )
-                    MineralController.instance.CreateMineral(ship2.transform.position, ship2.rigidbody.velocity.normalized);
                 Destroy(this.gameObject);
                 Destroy(ship2.gameObject);
             }
