@@ -85,7 +85,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random random = new System.Random();
+		// Seeded, so that a run repeats.
+		static System.Random random = new System.Random(1);
 
 		public static Vector3 insideUnitSphere
 		{
