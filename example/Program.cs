@@ -24,7 +24,7 @@ public static class Program
 		}
 	}
 
-	static bool Command(string[] words)
+	public static bool Command(string[] words)
 	{
 		int need = words[0] == "wait" ? 1 : words[0] == "click" ? 2 : words[0] == "hold" || words[0] == "touch" ? 3 : 0;
 		if (need == 0)
