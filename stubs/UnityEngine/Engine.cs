@@ -54,8 +54,9 @@ namespace UnityEngine
 					body.change = new Vector3();
 					go.transform.position = go.transform.position + body.velocity * Time.deltaTime;
 				}
-				if (go.GetComponent<Collider>() != null)
-					colliders.Add(go.GetComponent<Collider>());
+				Collider collider = go.GetComponent<Collider>();
+				if (collider != null)
+					colliders.Add(collider);
 			}
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++)
@@ -172,9 +173,12 @@ namespace UnityEngine
 				Vector3 o = c.transform.position - ray.origin;
 				float along = o.x * d.x + o.y * d.y + o.z * d.z;
 				float inside = c.radius * c.radius - (o.sqrMagnitude - along * along);
-				if (inside >= 0 && along - Mathf.Sqrt(inside) >= 0 && along - Mathf.Sqrt(inside) <= distance)
+				if (inside < 0)
+					continue;
+				float at = along - Mathf.Sqrt(inside);
+				if (at >= 0 && at <= distance)
 				{
-					distance = along - Mathf.Sqrt(inside);
+					distance = at;
 					hit.collider = c;
 				}
 			}
