@@ -44,9 +44,9 @@ public class ShipController : MonoBehaviour
 	
 	public void FixedUpdate()
 	{
-        // Destroy is deferred to the end of the frame. Each mineral's OnDestroy removes it from
-        // this list only after the loop has finished.
-        foreach (Mineral m in MineralController.instance.minerals)
+        // Destroy is deferred to the end of the frame, so a collected mineral leaves the list at
+        // once, and the loop runs over a copy.
+        foreach (Mineral m in MineralController.instance.minerals.ToArray())
         {
             Vector3 direction = transform.position - m.transform.position;
             float dist2 = direction.sqrMagnitude;
@@ -55,6 +55,7 @@ public class ShipController : MonoBehaviour
             // is pulled in.
             if (dist2 < (collectReach * collectReach))
             {
+                MineralController.instance.DestroyMineral(m);
                 Destroy(m.gameObject);
                 numMinerals++;
             }

@@ -151,6 +151,11 @@ public class JobTests
 		Assert.Equal(1, ship.GetNumMinerals());
 		Assert.Empty(MineralController.instance.minerals);
 		Assert.Empty(All("mineral(Clone)"));
+		Run("click 133 200");
+		ShipController green = All("ship(Clone)")[1].GetComponent<ShipController>();
+		green.transform.position = ship.transform.position + new Vector3(2, 0, 0);
+		Fill(ship, 1);
+		Assert.Equal(2, ship.GetNumMinerals() + green.GetNumMinerals());
 	}
 
 	[Fact]
