@@ -7,7 +7,7 @@ public class ButtonAccelerate : MonoBehaviour
 	/// <summary>
 	/// The button is hidden and does nothing while its base has no ship.
 	/// </summary>
-	public void Update()
+	public void FixedUpdate()
 	{
 		if(ship == null)
 		{

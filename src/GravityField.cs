@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Pulls every registered GravityObject toward this object on the XZ plane each frame. When a ship
-/// hits it, it scatters minerals.
+/// Pulls every registered GravityObject toward this object on the XZ plane each physics step. When
+/// a ship hits it, it scatters minerals.
 /// </summary>
 public class GravityField : MonoBehaviour
 {
@@ -17,7 +17,7 @@ public class GravityField : MonoBehaviour
         GravityFieldManager.instance.AddGravityField(this);	
     }
 
-    public void Update()
+    public void FixedUpdate()
     {
         List<GravityObject> objects = GravityFieldManager.instance.GetGravityObjects();
 

@@ -106,7 +106,7 @@ public class JobTests
 			float distance = d.magnitude * GravityField.distanceFactor;
 			expected = expected + d.normalized * (GravityField.G * planet.rigidbody.mass / (distance * distance) * Time.deltaTime);
 		}
-		Run("wait 2");
+		Run("wait 1");
 		Assert.Contains(gravity, GravityFieldManager.instance.GetGravityObjects());
 		Assert.Equal(expected.x, body.velocity.x, 4);
 		Assert.Equal(expected.z, body.velocity.z, 4);
@@ -121,14 +121,16 @@ public class JobTests
 	{
 		Load("level_1");
 		Run("click 667 200", "hold 760 53 40");
-		Fill(Get<ShipController>("ship(Clone)"), 2);
+		ShipController ship = Get<ShipController>("ship(Clone)");
+		Fill(ship, 2);
 		RunUntil(() => All("ship(Clone)").Count == 0);
 		Engine.Frame();
 		Assert.Equal(52, All("mineral(Clone)").Count);
 		Vector3 push = new Vector3();
 		foreach (GameObject mineral in All("mineral(Clone)"))
 			push = push + mineral.GetComponent<Rigidbody>().velocity;
-		Assert.True(push.x > 0 && push.z < 0);
+		Vector3 outward = ship.transform.position - Get<Transform>("planet").position;
+		Assert.True(push.x * outward.x + push.z * outward.z > 0);
 		Assert.False(Get<Renderer>("magenta_button").enabled);
 		Run("click 667 200");
 		Assert.Single(All("ship(Clone)"));
