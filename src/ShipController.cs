@@ -29,7 +29,7 @@ public class ShipController : MonoBehaviour
 	/// </summary>
 	public void OnDestroy()
 	{
-        audio.PlayOneShot(audio.clip);
+        AudioSource.PlayClipAtPoint(audio.clip, transform.position);
         if (owner != null)
         {
             owner.ShipDestroyed();

@@ -205,7 +205,8 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 
-		public void PlayOneShot(AudioClip clip)
+		// No sound here: a clip is played nowhere.
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
 		}
 	}
