@@ -28,7 +28,8 @@ public class Gauge : MonoBehaviour
         float angle = 180 * ugly_value / maxValue;
         transform.eulerAngles = new Vector3(0, angle, 0);
 
-        if (ugly_value >= maxValue)
+        // Easing only nears a target of exactly maxValue, so within 0.001 of it counts as full.
+        if (ugly_value >= maxValue - 0.001f)
         {
             // The win scene is chosen by this object's name. Any other name never ends the match.
             if (this.name == "magenta_gauge")

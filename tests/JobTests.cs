@@ -217,10 +217,10 @@ public class JobTests
 		Load("level_1");
 		Gauge gauge = Get<Gauge>("green_gauge");
 		gauge.gameObject.name = name;
-		gauge.value = 200;
+		gauge.value = 100;
 		Engine.Frame();
-		Assert.Equal(3.6f, gauge.transform.eulerAngles.y, 3);
-		Run("wait 200");
+		Assert.Equal(1.8f, gauge.transform.eulerAngles.y, 3);
+		Run("wait 1300");
 		Assert.Equal(scene, Engine.level);
 	}
 
