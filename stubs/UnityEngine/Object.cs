@@ -151,7 +151,6 @@ namespace UnityEngine
 	{
 		Force,
 		Acceleration,
-		Impulse,
 		VelocityChange
 	}
 
@@ -166,7 +165,7 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse)
+			if (mode == ForceMode.Force)
 				force = force / mass;
 			if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
 				force = force * Time.deltaTime;
