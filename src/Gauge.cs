@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Gauge : MonoBehaviour
 {
-    private float ugly_value;
+    private float shownValue;
 	private int targetValue;
 
     /// <summary>
@@ -25,11 +25,11 @@ public class Gauge : MonoBehaviour
 	public void Update()
 	{
         // The needle turns from 0 to 180 degrees. A value of 50 gives 90 degrees.
-        float angle = 180 * ugly_value / maxValue;
+        float angle = 180 * shownValue / maxValue;
         transform.eulerAngles = new Vector3(0, angle, 0);
 
         // Easing only nears a target of exactly maxValue, so within 0.001 of it counts as full.
-        if (ugly_value >= maxValue - 0.001f)
+        if (shownValue >= maxValue - 0.001f)
         {
             // The win scene is chosen by this object's name. Any other name never ends the match.
             if (this.name == "magenta_gauge")
@@ -47,8 +47,8 @@ public class Gauge : MonoBehaviour
 	{
         // The shown value eases 1% of the way toward the target each physics step. Going from 0
         // toward 50 reaches 0.5 after one step.
-        ugly_value = ugly_value * 0.99f + (targetValue * 0.01f);
+        shownValue = shownValue * 0.99f + (targetValue * 0.01f);
         // The clamp keeps the shown value between 0 and maxValue.
-        ugly_value = Mathf.Min(maxValue, Mathf.Max(ugly_value, 0));
+        shownValue = Mathf.Min(maxValue, Mathf.Max(shownValue, 0));
 	}
 }
