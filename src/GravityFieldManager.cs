@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// to any scene object, so entries stay registered until their owners remove them in OnDestroy.
 /// </summary>
 public class GravityFieldManager {
-	private static GravityFieldManager ugly_instance;
+	private static GravityFieldManager cachedInstance;
 
 	private List<GravityField> fields;
 	private List<GravityObject> objects;
@@ -16,27 +16,27 @@ public class GravityFieldManager {
 
 	public static GravityFieldManager instance {
 		get {
-			if (ugly_instance == null) {
-				ugly_instance = new GravityFieldManager();
+			if (cachedInstance == null) {
+				cachedInstance = new GravityFieldManager();
 			}
-			return ugly_instance;
+			return cachedInstance;
 		}
 	}
 
 	public void AddGravityField(GravityField field) {
-		instance.fields.Add(field);
+		fields.Add(field);
 	}
 
 	public void RemoveGravityField(GravityField field) {
-		instance.fields.Remove(field);
+		fields.Remove(field);
 	}
 
 	public void AddGravityObject(GravityObject obj) {
-		instance.objects.Add(obj);
+		objects.Add(obj);
 	}
 
 	public void RemoveGravityObject(GravityObject obj) {
-		instance.objects.Remove(obj);
+		objects.Remove(obj);
 	}
 
 	/// <summary>

@@ -5,19 +5,19 @@ public class MineralController : MonoBehaviour
 {
 	[SerializeField] private GameObject mineralPrefab;
 
-	private static MineralController ugly_instance;
+	private static MineralController cachedInstance;
 	/// <summary>
 	/// The controller is looked up in the scene once and then cached. The result is null if no
 	/// controller exists.
 	/// </summary>
 	public static MineralController instance {
 		get {
-			if(ugly_instance == null)
+			if(cachedInstance == null)
 			{
-				ugly_instance = GameObject.FindObjectOfType(typeof(MineralController)) as MineralController;
+				cachedInstance = GameObject.FindObjectOfType(typeof(MineralController)) as MineralController;
 			}
 
-			return ugly_instance;
+			return cachedInstance;
 		}
 	}
 
