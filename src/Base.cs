@@ -80,9 +80,9 @@ public class Base : MonoBehaviour
 
     void OnDrawGizmos()
     {
-        Vector3 position2 = transform.position + launchDirection.normalized * 100;
+        Vector3 lineEnd = transform.position + launchDirection.normalized * 100;
         Gizmos.color = Color.green;
-        Gizmos.DrawLine(transform.position, position2);
+        Gizmos.DrawLine(transform.position, lineEnd);
     }
 
     public void OnTriggerEnter(Collider other) {

@@ -75,7 +75,7 @@ public class ShipController : MonoBehaviour
 
     public void OnTriggerEnter(Collider other) {
         GravityField gf = other.gameObject.GetComponent<GravityField>();
-        ShipController ship2 = other.gameObject.GetComponent<ShipController>();
+        ShipController otherShip = other.gameObject.GetComponent<ShipController>();
         if (gf != null)
         {
             // On a crash into a gravity field, the minerals the ship carried are scattered from
@@ -91,14 +91,14 @@ public class ShipController : MonoBehaviour
                 Instantiate(byePrefab, new Vector3(transform.position.x, 1, transform.position.z), transform.rotation);
                 Destroy(this.gameObject);
             }
-            else if (ship2 != null)
+            else if (otherShip != null)
             {
                 // In a ship-to-ship collision, each ship spills its own minerals along its own
                 // heading.
                 for (int i = 0; i < numMinerals; i++)
                     MineralController.instance.CreateMineral(transform.position, rigidbody.velocity.normalized);
                 Destroy(this.gameObject);
-                Destroy(ship2.gameObject);
+                Destroy(otherShip.gameObject);
             }
 
         }
