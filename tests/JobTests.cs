@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One short test a job of ../shared/JOBS.md, with the rules it rests on, through the scenes and
+// One short test for each thing the game does, with the rules it rests on, through the scenes and
 // the typed commands of example/.
 public class JobTests
 {
@@ -53,7 +53,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J1_AClickOnTheTitlePlays()
+	public void AClickOnTheTitlePlays()
 	{
 		Load("title");
 		Run("click 10 390");
@@ -61,7 +61,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_AClickOrABeginningTouchOnABaseLaunchesOneShipTurnedAndKicked()
+	public void AClickOrABeginningTouchOnABaseLaunchesOneShipTurnedAndKicked()
 	{
 		Load("level_1");
 		Input.touches = new[] { new Touch { phase = TouchPhase.Stationary, position = new Vector2(667, 200) } };
@@ -77,7 +77,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J3_TheButtonShowsWithAShipAndThrustsWhileHeld()
+	public void TheButtonShowsWithAShipAndThrustsWhileHeld()
 	{
 		Assert.InRange(SpeedAfter("hold 760 53 10") - SpeedAfter("wait 11"), 3.5f, 4.5f);
 		ShipController ship = Get<ShipController>("ship(Clone)");
@@ -92,7 +92,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J4_PlanetsPullOnTheFlatPlaneFromStartToOnDestroy()
+	public void PlanetsPullOnTheFlatPlaneFromStartToOnDestroy()
 	{
 		Load("level_1");
 		GameObject probe = new GameObject("probe");
@@ -117,7 +117,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J5_ACrashScattersTheHoldAndThePlanetsMineralsOutward()
+	public void ACrashScattersTheHoldAndThePlanetsMineralsOutward()
 	{
 		Load("level_1");
 		Run("click 667 200", "hold 760 53 40");
@@ -137,7 +137,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J6_MineralsAreDrawnInCollectedAndLeaveTheList()
+	public void MineralsAreDrawnInCollectedAndLeaveTheList()
 	{
 		Load("level_1");
 		Run("click 667 200", "hold 760 53 20");
@@ -161,7 +161,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J7_AWallSaysByeAndTheBaseCanLaunchAgain()
+	public void AWallSaysByeAndTheBaseCanLaunchAgain()
 	{
 		Load("level_1");
 		Run("click 133 200", "hold 40 53 200");
@@ -172,7 +172,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J8_ShipsThatMeetSpillTheirOwnHoldsOnce()
+	public void ShipsThatMeetSpillTheirOwnHoldsOnce()
 	{
 		Load("level_1");
 		Run("click 667 200", "click 133 200");
@@ -188,7 +188,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J9_ABaseTakesInShipsAfterTheirFirstSecondWithAPopupForEach()
+	public void ABaseTakesInShipsAfterTheirFirstSecondWithAPopupForEach()
 	{
 		Load("level_1");
 		Run("click 667 200", "wait 30");
@@ -212,7 +212,7 @@ public class JobTests
 	[InlineData("magenta_gauge", "magenta_win")]
 	[InlineData("green_gauge", "green_win")]
 	[InlineData("gauge", "level_1")]
-	public void J10_AFullGaugeLoadsTheWinSceneOfItsName(string name, string scene)
+	public void AFullGaugeLoadsTheWinSceneOfItsName(string name, string scene)
 	{
 		Load("level_1");
 		Gauge gauge = Get<Gauge>("green_gauge");
@@ -225,7 +225,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_BubblesDriftToTheCentreAndExpire()
+	public void BubblesDriftToTheCentreAndExpire()
 	{
 		Load("level_1");
 		Run("click 667 200");
@@ -240,7 +240,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12_EdgeObjectsStandInsideTheViewAndFollowTheCamera()
+	public void EdgeObjectsStandInsideTheViewAndFollowTheCamera()
 	{
 		Load("level_1");
 		Camera.main.transform.position = new Vector3(10, 100, 0);
